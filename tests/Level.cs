@@ -164,6 +164,8 @@ public abstract class Level
         return p;
     }
 
+    protected static GameObject Spawn(GameObject prefab) => UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+
     protected static bool Played(string sound) =>
         AudioManager.instance.GetComponentsInChildren<AudioSource>().First(s => s.name.EndsWith("_" + sound)).isPlaying;
 

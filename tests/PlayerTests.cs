@@ -107,7 +107,7 @@ public class PlayerTests : Level
         Assert.Equal(1, Count("Bala"));
         foreach ((string tag, int layer) in new[] { ("Untagged", Solid), ("Untagged", Sea), ("Enemy", 0) })
         {
-            GameObject b = Object.Instantiate(p.bullGun1, Vector3.zero, Quaternion.identity);
+            GameObject b = Spawn(p.bullGun1);
             Touch(b.transform, tag, layer);
             Run(Dt);
             Assert.True(b == null);
@@ -333,8 +333,8 @@ public class PlayerTests : Level
         MisselControl missel = prefab.AddComponent<MisselControl>();
         missel.solido = 1 << Solid;
         missel.BulletParticle = Prefab("Impacto");
-        GameObject a = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
-        GameObject b = Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        GameObject a = Spawn(prefab);
+        GameObject b = Spawn(prefab);
         Run(Dt);
         Touch(a.transform, "Untagged", Solid);
         Touch(b.transform, "Enemy");
