@@ -92,7 +92,7 @@ namespace UnityEngine
         static void Each(string message)
         {
             foreach (MonoBehaviour b in Scripts().Where(b => b.started))
-                if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy)
+                if (b.enabled && b.gameObject.activeInHierarchy)
                     Call(b, message);
         }
 
