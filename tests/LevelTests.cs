@@ -205,12 +205,16 @@ public class LevelTests : Level
         anim.StartTime = 0.25f;
         anim.Duration = 0.25f;
         anim.TotalAnimationTime = 1;
-        MeshRenderer layer = Make("Layer").AddComponent<MeshRenderer>();
-        layer.material.SetColor("_Color", Color.white);
+        Material tileset = new Material();
+        tileset.SetColor("_Color", Color.white);
+        MeshRenderer layer = Make("Layer").AddComponent<MeshRenderer>(), other = Make("Other").AddComponent<MeshRenderer>();
+        layer.material = other.material = tileset;
         layer.gameObject.AddComponent<TiledInitialShaderProperties>().InitialOpacity = 0.4f;
+        other.gameObject.AddComponent<TiledInitialShaderProperties>();
         Run(0.2f);
         Assert.False(mr.enabled);
         Assert.Equal(0.4f, layer.material.GetColor("_Color").a);
+        Assert.Equal(1f, other.material.GetColor("_Color").a);
         Run(0.1f);
         Assert.True(mr.enabled);
         Run(0.3f);

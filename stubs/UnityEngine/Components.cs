@@ -61,9 +61,23 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material = new Material();
+        Material own = new Material();
+        bool shared;
         public string sortingLayerName;
         public int sortingOrder;
+
+        // Setting shares the material; the first read after that gives this renderer its own copy.
+        public Material material
+        {
+            get
+            {
+                if (shared)
+                    own = new Material { colors = new Dictionary<string, Color>(own.colors) };
+                shared = false;
+                return own;
+            }
+            set { own = value; shared = true; }
+        }
     }
 
     public class SpriteRenderer : Renderer
@@ -80,7 +94,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        internal Dictionary<string, Color> colors = new Dictionary<string, Color>();
 
         public bool HasProperty(string name) => colors.ContainsKey(name);
         public void SetColor(string name, Color value) => colors[name] = value;
