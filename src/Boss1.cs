@@ -247,7 +247,7 @@ public class Boss1 : MonoBehaviour
 
 
         }
-        if (other.CompareTag("Enemy2"))
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             Instantiate(DeadParticle, gameObject.transform.position, gameObject.transform.rotation);

@@ -1,7 +1,7 @@
 /*
- * Shakes a transform on demand. tum records the current local position and arms the shake. Update
- * jitters around that position until shakeDuration runs out, then restores it and sets the
- * duration back to 0.55 s for the next call.
+ * Shakes a transform on demand. tum records the current local position, unless a shake is already
+ * running, and arms the shake. Update jitters around that position until shakeDuration runs out,
+ * then restores it and sets the duration back to 0.55 s for the next call.
  */
 using UnityEngine;
 
@@ -34,8 +34,9 @@ public class CameraShake : MonoBehaviour {
 	
 	public void tum()
      {
+        if (!feito)
+            originalPos = camTransform.localPosition;
         feito = true;
-        originalPos = camTransform.localPosition;
     }
 
 	void Update()

@@ -208,8 +208,8 @@ public class Canhao : MonoBehaviour
             }
         }
 
-        // Enemy2 contact kills at once; it skips the count and has no estaVivo guard.
-        if (other.CompareTag("Enemy2"))
+        // Enemy2 contact kills a living cannon at once; it skips the count.
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             estaVivo = false;

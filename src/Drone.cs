@@ -134,7 +134,7 @@ public class Drone : MonoBehaviour
 
 
         }
-        if (other.CompareTag("Enemy2"))
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             gameObject.tag = "MERDA";

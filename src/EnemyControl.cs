@@ -116,8 +116,8 @@ public class EnemyControl : MonoBehaviour
     {
         if (estaVivo)
         {
-            // Walks only when there is ground below and no wall ahead, and flips otherwise. Flip
-            // runs on every physics step the test fails, using the results Update last stored.
+            // Walks only when there is ground below and no wall ahead, and flips otherwise. After a
+            // flip the way counts as clear until Update checks again with the new facing.
             if (estaNoChao && !estaNaParede)
             {
                 estaAndar = true;
@@ -126,6 +126,8 @@ public class EnemyControl : MonoBehaviour
             {
                 estaAndar = false;
                 Flip();
+                estaNoChao = true;
+                estaNaParede = false;
             }
 
             if (estaAndar)
@@ -245,8 +247,8 @@ public class EnemyControl : MonoBehaviour
             }
         }
 
-        // Enemy2 contact kills at once, with no count check and no estaVivo guard.
-        if (other.CompareTag("Enemy2"))
+        // Enemy2 contact kills a living enemy at once, with no count check.
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             Instantiate(DeadParticle, transform.position, transform.rotation);

@@ -33,6 +33,7 @@ public class PlayerPrincipal : MonoBehaviour
     private bool viradoParaDireita;
 
     private GameObject checkPoint; //VARIAVEL QUE SE O PLAYER JÁ PASSOU POR ALGUM CHECKPOINT SE SIM MANTERÁ A FLAG
+    private Vector3 posicaoInicial; //ONDE O PLAYER RENASCE SE AINDA NAO PASSOU POR NENHUM CHECKPOINT
 
     private float axis;            //Variavel que guarda o valor do eixo horizontal
 
@@ -83,6 +84,7 @@ public class PlayerPrincipal : MonoBehaviour
         rb = GetComponent<Rigidbody2D>();
         tr = GetComponent<Transform>();
         animator = GetComponent<Animator>();
+        posicaoInicial = transform.position;
         emCimaPlataforma = false;
         estaVivo = true;
         viradoParaDireita = true;
@@ -513,7 +515,7 @@ public class PlayerPrincipal : MonoBehaviour
                 estaAndar = false;
                 transform.parent = null;
 
-                transform.position = checkPoint.transform.position;
+                transform.position = checkPoint != null ? checkPoint.transform.position : posicaoInicial;
 
                 GetComponent<Renderer>().enabled = true;
                 GetComponent<BoxCollider2D>().enabled = true;
@@ -564,7 +566,7 @@ public class PlayerPrincipal : MonoBehaviour
 
         estaVivo = true;
 
-        transform.position = checkPoint.transform.position;
+        transform.position = checkPoint != null ? checkPoint.transform.position : posicaoInicial;
 
         this.enabled = true;
     }

@@ -119,6 +119,8 @@ public class Rebolar : MonoBehaviour
                 {
                     estaAndar = false;
                     Flip();
+                    estaNoChao = true;
+                    estaNaParede = false;
                 }
                 if (estaAndar)
                 {
@@ -200,7 +202,7 @@ public class Rebolar : MonoBehaviour
 
         }
 
-        if (other.CompareTag("Enemy2"))
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             Instantiate(DeadParticle, transform.position, transform.rotation);

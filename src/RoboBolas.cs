@@ -133,7 +133,7 @@ public class RoboBolas : MonoBehaviour
 
         }
 
-        if (other.CompareTag("Enemy2"))
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             gameObject.tag = "MERDA";
@@ -145,7 +145,7 @@ public class RoboBolas : MonoBehaviour
     public void OnCollisionEnter2D(Collision2D coll)
     {
         Debug.LogWarning(coll);
-        if (coll.gameObject.CompareTag("Enemy2"))
+        if (coll.gameObject.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             gameObject.tag = "MERDA";

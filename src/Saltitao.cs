@@ -153,7 +153,7 @@ public class Saltitao : MonoBehaviour
 
         }
 
-        if (other.CompareTag("Enemy2"))
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             gameObject.tag = "MERDA";

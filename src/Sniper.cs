@@ -113,7 +113,7 @@ public class Sniper : MonoBehaviour
 
 
         }
-        if (other.CompareTag("PlayerBala2") || other.CompareTag("PlayerBala3") || other.CompareTag("PlayerBala4"))
+        if (other.CompareTag("PlayerBala2") || other.CompareTag("PlayerBala3"))
         {
             if (contadorVidas >= vidas && estaVivo == true)
             {
@@ -156,7 +156,7 @@ public class Sniper : MonoBehaviour
 
 
         }
-        if (other.CompareTag("Enemy2"))
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             estaVivo = false;

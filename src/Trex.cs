@@ -81,6 +81,8 @@ public class Trex : MonoBehaviour
             {
                 estaAndar = false;
                 Flip(); //Rodar o robo para a lado certo
+                estaNoChao = true; //ate o Update verificar de novo, o caminho conta como livre
+                estaNaParede = false;
             }
 
             if (estaAndar)
@@ -160,7 +162,7 @@ public class Trex : MonoBehaviour
             }
         }
 
-        if (other.CompareTag("Enemy2")) // se robo colidar com outro onimigo tambem morre
+        if (other.CompareTag("Enemy2") && !estaMorto) // se robo colidar com outro onimigo tambem morre
         {
             Instantiate(DeadParticle, this.transform.position, this.transform.rotation);
             this.gameObject.tag = "MERDA";

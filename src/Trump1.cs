@@ -180,8 +180,8 @@ if (estaVerPlayer)
     private void FixedUpdate()
     {
 if(estaVivo&&!parar){
-        // A missing floor or a wall ahead turns the enemy around, and this happens on every
-        // physics step where it holds.
+        // A missing floor or a wall ahead turns the enemy around; the way then counts as clear
+        // until Update checks again with the new facing.
         if (estaNoChao && !estaNaParede)
         {
             estaAndar = true;
@@ -191,6 +191,8 @@ if(estaVivo&&!parar){
             estaAndar = false;
 
             Flip();
+            estaNoChao = true;
+            estaNaParede = false;
         }
 
         if (estaAndar)
@@ -269,7 +271,7 @@ if(estaVivo&&!parar){
         }
 
         // Contact with an Enemy2 collider kills at once, ignoring the damage count.
-        if (other.CompareTag("Enemy2"))
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             Instantiate(DeadParticle, transform.position, transform.rotation);

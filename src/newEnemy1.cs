@@ -95,6 +95,8 @@ public class newEnemy1 : MonoBehaviour
             {
                 estaAndar = false;
                 Flip();
+                estaNoChao = true;
+                estaNaParede = false;
             }
 
 
@@ -190,7 +192,7 @@ public class newEnemy1 : MonoBehaviour
             }
 
         }
-        if (other.CompareTag("Enemy2"))
+        if (other.CompareTag("Enemy2") && estaVivo)
         {
             estaVivo = false;
             UnityEngine.Object.Instantiate(DeadParticle, transform.position, transform.rotation);

@@ -33,8 +33,12 @@ public class EnemyTests : Level
         Assert.True(Played("Shotgun") && Played("CanhaoShoot"));
 
         soldier.transform.position = new Vector3(-3.5f, 0.5f, 0);
-        Run(2 * Dt);
+        Run(Dt);
+        // Two physics steps after one check turn it once.
+        for (int i = 0; i < 2; i++)
+            typeof(EnemyControl).GetMethod("FixedUpdate", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(soldier, null);
         Assert.Equal(1, soldier.transform.localScale.x);
+        Assert.Equal(1, rb.velocity.x);
     }
 
     [Fact]
@@ -287,6 +291,9 @@ public class EnemyTests : Level
         Assert.Equal(-1, s.transform.localScale.x);
         Assert.Equal(-20, Shot<BulletEnemyControl>().speed);
         Assert.True(Played("Sniper"));
+        s.vidas = 9;
+        Touch(s, "PlayerBala4");
+        Assert.Equal(4, Get<int>(s, "contadorVidas"));
     }
 
     [Fact]

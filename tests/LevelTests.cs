@@ -87,6 +87,7 @@ public class LevelTests : Level
         Assert.True(mina.GetComponent<Animator>().GetBool("morto"));
         Run(Dt);
         Assert.NotEqual(new Vector3(0, 2, 0), shake.transform.position);
+        shake.tum();
         Run(0.24f);
         Assert.Equal(new Vector3(0, 2, 0), shake.transform.position);
         Assert.Equal(0.55f, shake.shakeDuration);

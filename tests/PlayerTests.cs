@@ -249,11 +249,13 @@ public class PlayerTests : Level
     [Fact]
     public void Death_FromTheSeaEnemyCollisionAndEnemy2UntilNoLivesAreLeft()
     {
-        Set(p, "checkPoint", Make("Checkpoint"));
         PlayerPrefs.SetInt("vibracao", 1);
         Run(Dt);
+        p.transform.position = new Vector3(3, 0.5f, 0);
         Assert.DoesNotContain("Vibrate", Output(() => Collide(p, "Untagged", Sea)));
         Run(1);
+        Assert.True(p.enabled);
+        Assert.Equal(new Vector3(0, 0.5f, 0), p.transform.position);
         Collide(p, "Enemy");
         Run(1);
         Assert.Equal(1, GameManeger.lives);
