@@ -29,7 +29,7 @@ public class BolaControl : MonoBehaviour
             rebentou = true;
             Vector3 positions = transform.position;
             positions.y = positions.y + 0.5f;
-            IC = Instantiate(explosao, positions, explosao.transform.rotation) as GameObject;
+            IC = Instantiate(explosao, positions, explosao.transform.rotation);
         }
 
         if (rebentou && !destruido)

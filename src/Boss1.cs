@@ -156,7 +156,7 @@ public class Boss1 : MonoBehaviour
     {
         AudioManager.instance.PlaySound("RocketBoss");
         GameObject Bullet;
-        Bullet = (GameObject)Instantiate(bullet, firePoint.position, firePoint.rotation);
+        Bullet = Instantiate(bullet, firePoint.position, firePoint.rotation);
         if (gameObject.transform.localScale.x < 0f)
         {
             Bullet.transform.localScale = new Vector3(-Bullet.transform.localScale.x, Bullet.transform.localScale.y * -1f, Bullet.transform.localScale.z);

@@ -50,14 +50,14 @@ public class BulletEnemyControl : MonoBehaviour
             Vector3 contactPos = transform.position;
             // The impact effect is offset 0.2 units along world x from the bullet.
             contactPos.x += 0.2f;
-            GameObject newBulletPart = Instantiate(BulletParticle, contactPos, transform.rotation);
+            Instantiate(BulletParticle, contactPos, transform.rotation);
             if (tipoBalaX == TipoBala.TankBala)
             {
-                GameObject Pum = Instantiate(pum, contactPos, transform.rotation);
+                Instantiate(pum, contactPos, transform.rotation);
             }
             if (tipoBalaX == TipoBala.Boss)
             {
-                GameObject Pum = Instantiate(pum, contactPos, transform.rotation);
+                Instantiate(pum, contactPos, transform.rotation);
             }
             Destroy(gameObject);
         }
@@ -71,11 +71,11 @@ public class BulletEnemyControl : MonoBehaviour
             if (tipoBalaX != TipoBala.Boss && tipoBalaX != TipoBala.Rebola)
             {
                 
-                GameObject particle = Instantiate(BulletParticle, this.transform.position, transform.rotation);
+                Instantiate(BulletParticle, this.transform.position, transform.rotation);
                 // Only TankBala can reach this branch, because Boss is excluded above.
                 if (tipoBalaX == TipoBala.TankBala || tipoBalaX == TipoBala.Boss)
                 {
-                    GameObject Pum = Instantiate(pum, transform.position, transform.rotation);
+                    Instantiate(pum, transform.position, transform.rotation);
                 }
                 Destroy(gameObject);
             }

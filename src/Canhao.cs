@@ -133,7 +133,7 @@ public class Canhao : MonoBehaviour
         }
         // The bullet and the smoke both take the fire point's position and rotation.
         GameObject newBullet = Instantiate(bullet, firePoint.position, firePoint.rotation);
-        GameObject newSmokeBullet = Instantiate(smokeBullet, firePoint.position, firePoint.rotation);
+        Instantiate(smokeBullet, firePoint.position, firePoint.rotation);
 
         if (viradoParaDireita == false)
         {

@@ -156,7 +156,7 @@ public class EnemyControl : MonoBehaviour
         else
         {
             AudioManager.instance.PlaySound("CanhaoShoot");
-            GameObject newSmokeBullet = Instantiate(smokeBullet, firePoint.position, firePoint.rotation);
+            Instantiate(smokeBullet, firePoint.position, firePoint.rotation);
         }
 
         GameObject newBullet = Instantiate(bullet, firePoint.position, firePoint.rotation);

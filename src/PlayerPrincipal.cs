@@ -131,8 +131,8 @@ public class PlayerPrincipal : MonoBehaviour
 
     void FixedUpdate()
     {
-        estaNaParede = (bool)Physics2D.OverlapBox(verificaParede.position,YUI2,0,solido);
-        estaNoChao = (bool)Physics2D.OverlapBox(verificaChao.position,YUI,0,solido);
+        estaNaParede = Physics2D.OverlapBox(verificaParede.position,YUI2,0,solido);
+        estaNoChao = Physics2D.OverlapBox(verificaChao.position,YUI,0,solido);
 
         if (estaAndar && !estaNaParede)
         {

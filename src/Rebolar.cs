@@ -93,7 +93,7 @@ public class Rebolar : MonoBehaviour
             AudioManager.instance.PlaySound("RocketBoss");
 
             Instantiate(smokeBullet, firePoint.position, firePoint.rotation);
-            var theBullet = Instantiate(bullet, firePoint.position, firePoint.rotation) as GameObject;
+            var theBullet = Instantiate(bullet, firePoint.position, firePoint.rotation);
 
             if (transform.localScale.x < 0)
             {

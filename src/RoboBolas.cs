@@ -60,7 +60,7 @@ public class RoboBolas : MonoBehaviour
     {
         AudioManager.instance.PlaySound("CanhaoShoot");
 
-        var theBullet = Instantiate(bullet, firePoint.position, firePoint.rotation) as GameObject;
+        var theBullet = Instantiate(bullet, firePoint.position, firePoint.rotation);
 
         Instantiate(smokeBullet, firePoint.position, firePoint.rotation);
         if (viradoParaDireita == false)

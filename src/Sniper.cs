@@ -73,7 +73,7 @@ public class Sniper : MonoBehaviour
     {
         AudioManager.instance.PlaySound("Sniper");
         GameObject Bullet;
-        Bullet = (GameObject)Instantiate(bullet, firePoint.position, firePoint.rotation);
+        Bullet = Instantiate(bullet, firePoint.position, firePoint.rotation);
         if (viradoParaDireita == false)
         {
             Bullet.transform.localScale = new Vector3(-Bullet.transform.localScale.x, Bullet.transform.localScale.y * -1f, Bullet.transform.localScale.z);

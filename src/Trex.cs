@@ -65,8 +65,8 @@ public class Trex : MonoBehaviour
     void Update()
     {
         //Lançar os Raycast
-        estaNaParede = (bool)Physics2D.OverlapBox(verificaParede.position, MedidasVerificaParede, 0, solido);
-        estaNoChao = (bool)Physics2D.OverlapBox(verificaChao.position, MedidasVerificaChao, 0, solido);
+        estaNaParede = Physics2D.OverlapBox(verificaParede.position, MedidasVerificaParede, 0, solido);
+        estaNoChao = Physics2D.OverlapBox(verificaChao.position, MedidasVerificaChao, 0, solido);
     }
 
     void FixedUpdate()  

@@ -81,7 +81,7 @@ public class lancaMolot : MonoBehaviour
 
         if (estaVivo)
         {
-            var theBullet = Instantiate(bullet, firePoint.position, firePoint.rotation) as GameObject;
+            var theBullet = Instantiate(bullet, firePoint.position, firePoint.rotation);
             if (viradoParaDireita == false)
             {
                 theBullet.transform.localScale = new Vector3(theBullet.transform.localScale.x, theBullet.transform.localScale.y * 1f, theBullet.transform.localScale.z);
