@@ -20,18 +20,18 @@ public class AuxFimBandeira : MonoBehaviour
             // Setting chegou first stops later entries from restarting the sequence.
             chegou = true;
             bossNave.SetActive(true);
-            StartCoroutine("A1");
+            StartCoroutine("MostrarBossFinal");
         }
     }
 
-    public IEnumerator A1()
+    public IEnumerator MostrarBossFinal()
     {
         yield return new WaitForSeconds(0.5f);
         bossFinal.SetActive(true);
-        StartCoroutine("A2");
+        StartCoroutine("EsconderBossNave");
     }
 
-    public IEnumerator A2()
+    public IEnumerator EsconderBossNave()
     {
         yield return new WaitForSeconds(0.7f);
         bossNave.SetActive(false);

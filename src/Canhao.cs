@@ -53,7 +53,7 @@ public class Canhao : MonoBehaviour
 
     private Animator animator;
 
-    private GameObject Playboy;
+    private GameObject playerObj;
     /// <summary>
     /// Starts as true, and flips only negate the x scale, so it stays correct only if the sprite
     /// begins facing right.
@@ -81,11 +81,11 @@ public class Canhao : MonoBehaviour
             {
                 // Finds the player by the object name Player on every frame the player is in
                 // range.
-                Playboy = GameObject.Find("Player");
+                playerObj = GameObject.Find("Player");
 
                 // Turns left when the player is to the left, and flips only when the side changes
                 // so the scale is not negated every frame.
-                if (Playboy.transform.position.x < this.transform.position.x)
+                if (playerObj.transform.position.x < this.transform.position.x)
                 {
                     if (viradoParaDireita == true)
                     {

@@ -27,7 +27,7 @@ public class Heli : MonoBehaviour
     Transform tr;
     bool viradoParaDireita;
     Animator animator;
-    private Vector3 origx;
+    private Vector3 posicaoInicial;
 
     [Header("audio")]
     public AudioSource heliSound;
@@ -47,7 +47,7 @@ public class Heli : MonoBehaviour
         }
         shotCounter = waitBettweenShots;
         animator = GetComponent<Animator>();
-        origx = transform.position;
+        posicaoInicial = transform.position;
         tr = GetComponent<Transform>();
         viradoParaDireita = true;
     }
@@ -71,18 +71,18 @@ public class Heli : MonoBehaviour
                 }
                 if (viradoParaDireita)
                 {
-                    tr.position = Vector3.MoveTowards(tr.position, new Vector3(origx.x + distance, origx.y, origx.z), Time.deltaTime * directionSpeed);
+                    tr.position = Vector3.MoveTowards(tr.position, new Vector3(posicaoInicial.x + distance, posicaoInicial.y, posicaoInicial.z), Time.deltaTime * directionSpeed);
                 }
                 else
                 {
-                    tr.position = Vector3.MoveTowards(tr.position, new Vector3(origx.x - distance, origx.y, origx.z), Time.deltaTime * directionSpeed);
+                    tr.position = Vector3.MoveTowards(tr.position, new Vector3(posicaoInicial.x - distance, posicaoInicial.y, posicaoInicial.z), Time.deltaTime * directionSpeed);
                 }
-                if (tr.position.x == origx.x + distance)
+                if (tr.position.x == posicaoInicial.x + distance)
                 {
                     viradoParaDireita = false;
                     tr.localScale = new Vector2(tr.localScale.x * -1, tr.localScale.y);
                 }
-                if (tr.position.x == origx.x - distance)
+                if (tr.position.x == posicaoInicial.x - distance)
                 {
                     viradoParaDireita = true;
                     tr.localScale = new Vector2(tr.localScale.x * -1, tr.localScale.y);

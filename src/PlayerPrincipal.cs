@@ -64,7 +64,7 @@ public class PlayerPrincipal : MonoBehaviour
     //SISTEMA DE DISPAROS
     private float waitBettweenShots;  //variavel que controla o tempo de espera entre tiros
     private float shotCounter;
-    private bool pila;
+    private bool andarComBotao;
     private bool emCimaPlataforma;
 
     private bool botaoAcao;
@@ -101,7 +101,7 @@ public class PlayerPrincipal : MonoBehaviour
             
             if(PlayerPrefs.GetInt("Controls") == 1)
             {
-                if (!pila)
+                if (!andarComBotao)
                 {
                     axis = Input.GetAxisRaw("Horizontal");
                     estaAndar = Mathf.Abs(axis) > 0;
@@ -149,7 +149,7 @@ public class PlayerPrincipal : MonoBehaviour
 
     public void PLayerAndarDireitaX()
     {
-        pila = true;
+        andarComBotao = true;
         if (!viradoParaDireita)
         {
             Flip();
@@ -159,14 +159,14 @@ public class PlayerPrincipal : MonoBehaviour
 
     public void PLayerAndarDireitaXX()
     {
-        pila = false;
+        andarComBotao = false;
         viradoParaDireita = true;
         estaAndar = false;
     }
 
     public void PLayerAndarEsquerdaX()
     {
-        pila = true;
+        andarComBotao = true;
         if (viradoParaDireita)
         {
             Flip();
@@ -176,7 +176,7 @@ public class PlayerPrincipal : MonoBehaviour
 
     public void PLayerAndarEsquerdaXX()
     {
-        pila = false;
+        andarComBotao = false;
         viradoParaDireita = false;
         estaAndar = false;
     }
@@ -506,12 +506,12 @@ public class PlayerPrincipal : MonoBehaviour
             //ARMA NORMAL
             ArmaNormalReset();
 
-            pila = false;
+            andarComBotao = false;
             estaAndar = false;
 
             if (GameManeger.lives != 0) //SE AINDA NAO ESTOU SEM VIDAS, FAZER O SEU CHECKPOINT
             {
-                pila = false;
+                andarComBotao = false;
                 estaAndar = false;
                 transform.parent = null;
 

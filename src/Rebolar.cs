@@ -38,7 +38,7 @@ public class Rebolar : MonoBehaviour
     [Header("VIDAS")]
     public int vidas;
     private int contadorVidas;
-    private GameObject Playboy;
+    private GameObject playerObj;
     private bool parar;
     private Animator animator;
     private bool estaAndar = true, estaNoChao = true;

@@ -23,7 +23,7 @@ public class RoboBolas : MonoBehaviour
     private int contadorVidas;
     private bool estaVivo;
     private Animator animator;
-    private GameObject Playboy;
+    private GameObject playerObj;
 
 
     public bool viradoParaDireita = true;

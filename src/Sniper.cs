@@ -23,7 +23,7 @@ public class Sniper : MonoBehaviour
     int contadorVidas;
     bool estaVivo;
     Animator animator;
-    GameObject Playboy;
+    GameObject playerObj;
     public bool viradoParaDireita = true;
     void Start()
     {
@@ -41,8 +41,8 @@ public class Sniper : MonoBehaviour
             shotCounter -= Time.deltaTime;
             if (estaVerPlayer)
             {
-                Playboy = GameObject.Find("Player");
-                if (Playboy.transform.position.x < transform.position.x)
+                playerObj = GameObject.Find("Player");
+                if (playerObj.transform.position.x < transform.position.x)
                 {
                     if (viradoParaDireita == true)
                     {

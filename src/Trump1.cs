@@ -63,8 +63,8 @@ public class Trump1 : MonoBehaviour
     [Header("VIDAS")]
     public int vidas;
     private int contadorVidas;
-    //PLAYBOY
-    private GameObject Playboy;
+    //PLAYER
+    private GameObject playerObj;
     public GameObject olhos;
     /// <summary>
     /// Set when a shot is scheduled and cleared when the player leaves range; it stops walking in
@@ -106,8 +106,8 @@ if (estaVerPlayer)
                 // This uses estaVerPlayer from the previous frame, since the range check runs
                 // further down; the enemy turns only when its facing disagrees with the side the
                 // player is on.
-                Playboy=GameObject.Find("Player");
-                if(Playboy.transform.position.x < transform.position.x){
+                playerObj=GameObject.Find("Player");
+                if(playerObj.transform.position.x < transform.position.x){
                      Debug.Log("atrasssssss"+viradoParaDireita);
                     if (viradoParaDireita){
                     

@@ -22,7 +22,7 @@ public class lancaMolot : MonoBehaviour
     private int contadorVidas;
     private bool estaVivo;
     private Animator animator;
-    private GameObject Playboy;
+    private GameObject playerObj;
 
 
     public bool viradoParaDireita = true;
@@ -45,8 +45,8 @@ public class lancaMolot : MonoBehaviour
 
             if (estaVerPlayer)
             {
-                Playboy = GameObject.Find("Player");
-                if (Playboy.transform.position.x < transform.position.x)
+                playerObj = GameObject.Find("Player");
+                if (playerObj.transform.position.x < transform.position.x)
                 {
                     Debug.Log("atrasssssss" + viradoParaDireita);
                     if (viradoParaDireita == true)

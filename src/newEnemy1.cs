@@ -67,14 +67,14 @@ public class newEnemy1 : MonoBehaviour
                 
                     shotCounter = waitBettweenShots;
                     EnemyFire();
-                    StartCoroutine("Cenas");
+                    StartCoroutine("SegundoDisparo");
                
             }
         }
 
     }
 
-    public IEnumerator Cenas()
+    public IEnumerator SegundoDisparo()
     {
         
         yield return new WaitForSeconds(0.30f);             
