@@ -130,10 +130,6 @@ public class Sniper : MonoBehaviour
                 {
                     contadorVidas = contadorVidas + 3;
                 }
-                if (other.CompareTag("PlayerBala4"))
-                {
-                    contadorVidas = contadorVidas + 4;
-                }
 
                 StartCoroutine(BlinkGameObj());
             }
